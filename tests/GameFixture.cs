@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using SilverArcade.SilverSprite.Graphics;
 using SilverlightIceBreakers;
 using Xunit;
 
@@ -77,6 +80,71 @@ namespace PegGame.Tests
             // SDL reads the pointer again only after it has seen the X server's events.
             Thread.Sleep(20);
             SDL_PumpEvents();
+        }
+
+        public void Click(int x, int y)
+        {
+            Mouse(x, y, true);
+            Step(0.02f);
+            Mouse(x, y, false);
+            Step(0.02f);
+        }
+
+        /// <summary>
+        /// The colour on screen at (x, y) after the last frame drawn.
+        /// </summary>
+        public Color Pixel(int x, int y)
+        {
+            var data = new Color[1];
+            Game.GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, 1), data, 0, 1);
+            return data[0];
+        }
+
+        /// <summary>
+        /// True when (x, y) shows the flat colour of the texture (or of its hover twin).
+        /// </summary>
+        public bool Shows(Texture2D texture, int x, int y, Texture2D hover = null)
+        {
+            Color pixel = Pixel(x, y);
+            return pixel == texture.GetPixel(0, 0) || (hover != null && pixel == hover.GetPixel(0, 0));
+        }
+
+        /// <summary>
+        /// A private field of one of the game's objects, for what the screen cannot show.
+        /// </summary>
+        public static T Get<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        internal List<Level> Levels()
+        {
+            return Get<List<Level>>(MenuManager.Instance(), "myLevels");
+        }
+
+        public string Mode()
+        {
+            return UpdateManager.Instance().Update.Method.Name;
+        }
+
+        /// <summary>
+        /// No progress, the title screen, the pointer away from every button.
+        /// </summary>
+        public void Reset()
+        {
+            MenuManager.Instance().ClearAllSavedData();
+            Mouse(400, 5, false);
+            UpdateManager.Instance().ChangeModeToTitle();
+            Step(0.02f);
+        }
+
+        /// <summary>
+        /// Starts a level's board as the level select does when it is clicked.
+        /// </summary>
+        internal Board Play(int level)
+        {
+            MenuManager.Instance().GetLevelSelect().Play(Levels()[level]);
+            return UpdateManager.Instance().GetCurrentBoard();
         }
 
         [DllImport("libSDL2-2.0.so.0")]
