@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
+using SilverArcade.SilverSprite.Graphics;
 using SilverlightIceBreakers;
 using Xunit;
 using SilverMouse = SilverArcade.SilverSprite.Input;
@@ -258,6 +259,149 @@ namespace PegGame.Tests
 
                 game.Click(PANEL_X + 259 + 70, PANEL_Y + 262 + 14);
                 Assert.Equal("UpdatePlay", game.Mode());
+            });
+        }
+    
+
+        /// <summary>
+        /// Touches every peg once and ends the ball, as a shot through the whole board would.
+        /// </summary>
+        private void ClearAllPegs(Board board)
+        {
+            foreach (Peg peg in board.myPegs)
+                peg.Hit();
+            board.EndBall();
+            for (int i = 0; i < 1000 && game.Mode() == "UpdatePlay"; i++)
+                game.Step(0.05f);
+        }
+
+        [Fact]
+        public void AFullClearWinsTheGemAndTheWinPanelRevealsItsLinesThenReplays()
+        {
+            game.Run(() =>
+            {
+                game.Reset();
+                Board board = game.Play(0);
+                game.Step(0.02f);
+                ClearAllPegs(board);
+
+                Assert.IsType<WinMenu>(UpdateManager.Instance().Update.Target);
+                Level level = game.Levels()[0];
+                Assert.True(level.GetFullClear());
+                Assert.True(level.GetHighScore() > 0);
+                Assert.Equal(board.GetScore().GetFinalScore(), level.GetHighScore());
+
+                // One line a second: first the percent, for a full clear its badge.
+                game.Step(0.1f, 2);
+                Assert.True(game.Shows(ContentLoader.win_bg, PANEL_X + 341, PANEL_Y + 60));
+                game.Step(0.1f, 9);
+                Assert.True(game.Shows(ContentLoader.menu_100_percent, PANEL_X + 341, PANEL_Y + 60));
+                Assert.False(game.Shows(ContentLoader.win_replaylevel, PANEL_X + 276, PANEL_Y + 251, ContentLoader.win_replaylevel_selected));
+                game.Step(0.1f, 51);
+                Assert.True(game.Shows(ContentLoader.win_replaylevel, PANEL_X + 276, PANEL_Y + 251, ContentLoader.win_replaylevel_selected));
+
+                game.Click(PANEL_X + 276, PANEL_Y + 251);
+                Assert.Equal("UpdatePlay", game.Mode());
+                Assert.NotSame(board, UpdateManager.Instance().GetCurrentBoard());
+                Assert.Equal(board.GetScore().GetFinalScore(), level.GetHighScore());
+            });
+        }
+
+        [Fact]
+        public void OutOfBallsWinsAtTheLevelsPercentageAndLosesBelowIt()
+        {
+            game.Run(() =>
+            {
+                game.Reset();
+                Board board = game.Play(0);
+                for (int ball = 0; ball < 10; ball++)
+                    board.LoadBall();
+                Assert.IsType<FailMenu>(UpdateManager.Instance().Update.Target);
+                game.Step(0.02f);
+                Assert.True(game.Shows(ContentLoader.fail_bg, PANEL_X + 5, PANEL_Y + 5));
+                game.Click(PANEL_X + 21 + 50, PANEL_Y + 241 + 15);
+                Assert.Equal("UpdateTitle", game.Mode());
+
+                // Exactly the level's 50 percent of its pegs.
+                board = game.Play(0);
+                game.Step(0.02f);
+                int half = board.myPegs.Count / 2;
+                for (int i = 0; i < half; i++)
+                    board.myPegs[i].Hit();
+                board.EndBall();
+                for (int i = 0; i < 1000 && board.GetNumberOfExtraBalls() == 9; i++)
+                    game.Step(0.05f);
+                Assert.Equal(50, board.GetScore().GetPercent());
+                while (game.Mode() == "UpdatePlay")
+                    board.LoadBall();
+                Assert.IsType<WinMenu>(UpdateManager.Instance().Update.Target);
+                Assert.False(game.Levels()[0].GetFullClear());
+                Assert.True(game.Levels()[0].GetHighScore() > 0);
+
+                game.Step(0.1f, 62);
+                game.Click(PANEL_X + 122 + 70, PANEL_Y + 261 + 15);
+                Assert.Equal("UpdateLevelSelect", game.Mode());
+                game.Step(0.1f, 62);
+            });
+        }
+
+        [Fact]
+        public void EnteringTheLevelSelectPlaysEachEarnedUnlockInTurn()
+        {
+            game.Run(() =>
+            {
+                game.Reset();
+                List<Level> levels = game.Levels();
+                levels[0].RecordScore(100);
+                levels[1].RecordScore(100);
+                UpdateManager.Instance().ChangeModeToLevelSelect();
+                LevelSelectMenu select = MenuManager.Instance().GetLevelSelect();
+                Assert.Equal("UpdateNewLevelAnimation", select.Update.Method.Name);
+
+                game.Step(0);
+                Assert.Equal(Color.Black, game.Pixel(400, 20));
+                game.Step(0.1f, 45);
+                Assert.False(levels[1].IsLocked());
+                Assert.NotEmpty(GameFixture.Get<List<Fire>>(ParticleManager.Instance(), "myParticles"));
+                Assert.NotEmpty(GameFixture.Get<List<Ice>>(GameFixture.Get<IceManager>(select, "iceManager"), "iceShards"));
+
+                game.Step(0.1f, 17);
+                Assert.Equal("UpdateNewLevelAnimation", select.Update.Method.Name);
+                game.Step(0.1f, 62);
+                Assert.False(levels[2].IsLocked());
+                Assert.True(levels[3].IsLocked());
+                Assert.Equal("UpdateMenu", select.Update.Method.Name);
+            });
+        }
+
+        [Fact]
+        public void TheCreditsEntryRollsTheCreditsOverTheLevelSelect()
+        {
+            game.Run(() =>
+            {
+                game.Reset();
+                game.Levels()[9].Unlock();
+                UpdateManager.Instance().ChangeModeToLevelSelect();
+                for (int page = 0; page < 3; page++)
+                {
+                    game.Click(750, 540);
+                    game.Step(0.1f, 10);
+                }
+                Color background = ContentLoader.menu_level_select_bg.GetPixel(0, 0);
+                Assert.Equal(background, game.Pixel(400, 20));
+
+                game.Click(398, 296);
+                Assert.Equal("UpdateCredits", game.Mode());
+                Assert.NotEqual(background, game.Pixel(400, 20));
+                game.Step(0.1f, 450);
+                Assert.Equal(background, game.Pixel(400, 20));
+
+                for (int page = 0; page < 3; page++)
+                {
+                    game.Click(40, 540);
+                    game.Step(0.1f, 10);
+                }
+                Assert.Equal(20, game.Levels()[0].GetLocation().X);
             });
         }
     }
