@@ -156,8 +156,9 @@ namespace SilverlightIceBreakers
 
         private void UpdatePlay(GameTime gameTime)
         {
-            myCurrentBoard.Update(gameTime);
+            // Input first, so a board that ends this frame keeps the win or fail panel it opens.
             UpdateInput(gameTime, Keyboard.GetState(), Mouse.GetState());
+            myCurrentBoard.Update(gameTime);
             TextManager.Instance().Update(gameTime);
             ParticleManager.Instance().Update(gameTime);
         }

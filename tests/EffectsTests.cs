@@ -54,11 +54,7 @@ namespace PegGame.Tests
                 Assert.False(HasText(new Rectangle(418, 15, 12, 20)));
                 Color[] before = Area(percent);
 
-                for (int i = 0; i < 4; i++)
-                    board.myPegs[i].Hit();
-                board.EndBall();
-                for (int i = 0; i < 1000 && board.GetNumberOfExtraBalls() == 9; i++)
-                    game.Step(0.05f);
+                game.Shoot(board, 4);
                 Assert.NotEqual(before, Area(percent));
 
                 board.AddBall();

@@ -263,18 +263,6 @@ namespace PegGame.Tests
         }
     
 
-        /// <summary>
-        /// Touches every peg once and ends the ball, as a shot through the whole board would.
-        /// </summary>
-        private void ClearAllPegs(Board board)
-        {
-            foreach (Peg peg in board.myPegs)
-                peg.Hit();
-            board.EndBall();
-            for (int i = 0; i < 1000 && game.Mode() == "UpdatePlay"; i++)
-                game.Step(0.05f);
-        }
-
         [Fact]
         public void AFullClearWinsTheGemAndTheWinPanelRevealsItsLinesThenReplays()
         {
@@ -283,7 +271,7 @@ namespace PegGame.Tests
                 game.Reset();
                 Board board = game.Play(0);
                 game.Step(0.02f);
-                ClearAllPegs(board);
+                game.Shoot(board, board.myPegs.Count);
 
                 Assert.IsType<WinMenu>(UpdateManager.Instance().Update.Target);
                 Level level = game.Levels()[0];
@@ -325,12 +313,7 @@ namespace PegGame.Tests
                 // Exactly the level's 50 percent of its pegs.
                 board = game.Play(0);
                 game.Step(0.02f);
-                int half = board.myPegs.Count / 2;
-                for (int i = 0; i < half; i++)
-                    board.myPegs[i].Hit();
-                board.EndBall();
-                for (int i = 0; i < 1000 && board.GetNumberOfExtraBalls() == 9; i++)
-                    game.Step(0.05f);
+                game.Shoot(board, board.myPegs.Count / 2);
                 Assert.Equal(50, board.GetScore().GetPercent());
                 while (game.Mode() == "UpdatePlay")
                     board.LoadBall();

@@ -147,6 +147,20 @@ namespace PegGame.Tests
             return UpdateManager.Instance().GetCurrentBoard();
         }
 
+        /// <summary>
+        /// Touches the first pegs as one ball would, ends the ball and plays on until the next
+        /// ball is loaded or the level is over.
+        /// </summary>
+        internal void Shoot(Board board, int pegs)
+        {
+            for (int i = 0; i < pegs; i++)
+                board.myPegs[i].Hit();
+            int balls = board.GetNumberOfExtraBalls();
+            board.EndBall();
+            for (int i = 0; i < 1000 && board.GetNumberOfExtraBalls() == balls && Mode() == "UpdatePlay"; i++)
+                Step(0.05f);
+        }
+
         [DllImport("libSDL2-2.0.so.0")]
         private static extern void SDL_PumpEvents();
 

@@ -125,11 +125,7 @@ namespace PegGame.Tests
                 game.Reset();
                 Board board = game.Play(0);
                 game.Step(0.02f);
-                for (int i = 0; i < 3; i++)
-                    board.myPegs[i].Hit();
-                board.EndBall();
-                for (int i = 0; i < 1000 && board.GetNumberOfExtraBalls() == 9; i++)
-                    game.Step(0.05f);
+                game.Shoot(board, 3);
                 UpdateManager.Instance().AwardFullClearBonus();
                 board.Win();
                 int score = game.Levels()[0].GetHighScore();
