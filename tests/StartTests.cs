@@ -1,6 +1,4 @@
 using System.Reflection;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Graphics;
 using SilverlightIceBreakers;
 using Xunit;
 
