@@ -69,12 +69,15 @@ namespace SilverlightIceBreakers
                     field.SetValue(null, content.Load<SoundEffect>(field.Name));
             }
 
-            for (int i = 0; i < board_backgrounds.Length; i++)
-                board_backgrounds[i] = content.Load<Texture2D>("board_bg_" + (i + 1));
-            for (int i = 0; i < board_maps.Length; i++)
-                board_maps[i] = content.Load<Texture2D>("board_map_" + (i + 1));
-            for (int i = 0; i < level_thumbnails.Length; i++)
-                level_thumbnails[i] = content.Load<Texture2D>("level_thumb_" + (i + 1));
+            LoadNumbered(content, board_backgrounds, "board_bg_");
+            LoadNumbered(content, board_maps, "board_map_");
+            LoadNumbered(content, level_thumbnails, "level_thumb_");
+        }
+
+        private static void LoadNumbered(ContentManager content, Texture2D[] textures, string name)
+        {
+            for (int i = 0; i < textures.Length; i++)
+                textures[i] = content.Load<Texture2D>(name + (i + 1));
         }
     }
 }

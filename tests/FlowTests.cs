@@ -233,20 +233,18 @@ namespace PegGame.Tests
 
                 // Both sliders start at full; dragging a handle to the middle of its track halves
                 // its volume.
-                int bgmY = PANEL_Y + 82 + 7, sfxY = PANEL_Y + 51 + 7;
-                game.Mouse(PANEL_X + 167 + 200, bgmY, true);
-                game.Step(0.02f);
-                game.Mouse(PANEL_X + 167 + 100, bgmY, true);
-                game.Step(0.02f);
-                game.Mouse(PANEL_X + 167 + 100, bgmY, false);
-                game.Step(0.02f);
+                void Drag(int toX, int y)
+                {
+                    game.Mouse(PANEL_X + 167 + 200, y, true);
+                    game.Step(0.02f);
+                    game.Mouse(toX, y, true);
+                    game.Step(0.02f);
+                    game.Mouse(toX, y, false);
+                    game.Step(0.02f);
+                }
+                Drag(PANEL_X + 167 + 100, PANEL_Y + 82 + 7);
                 Assert.Equal(0.5f, GameFixture.Get<SoundEffectInstance>(SoundManager.Instance(), "myTitleMusic").Volume, 2);
-                game.Mouse(PANEL_X + 167 + 200, sfxY, true);
-                game.Step(0.02f);
-                game.Mouse(PANEL_X + 167 + 50, sfxY, true);
-                game.Step(0.02f);
-                game.Mouse(PANEL_X + 167 + 50, sfxY, false);
-                game.Step(0.02f);
+                Drag(PANEL_X + 167 + 50, PANEL_Y + 51 + 7);
                 Assert.Equal(0.25f, GameFixture.Get<float>(SoundManager.Instance(), "mySFXVolume"), 2);
 
                 Assert.True(game.Shows(ContentLoader.options_check, PANEL_X + 210, PANEL_Y + 147));
@@ -261,7 +259,6 @@ namespace PegGame.Tests
                 Assert.Equal("UpdatePlay", game.Mode());
             });
         }
-    
 
         [Fact]
         public void AFullClearWinsTheGemAndTheWinPanelRevealsItsLinesThenReplays()
