@@ -120,12 +120,15 @@ namespace SilverlightIceBreakers
 
         public virtual void Update(GameTime gameTime)
         {
-            float time = gameTime.ElapsedGameTime.Milliseconds * .001f;
+            float time = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Velocity is derived from how far the center moved since the last Update, so MoveTo
-            // between updates shows up as motion. A frame with zero elapsed milliseconds divides
-            // by zero.
-            myVelocity = (myCenter - myPreviousCenter) / time;
-            myPreviousCenter = myCenter;
+            // between updates shows up as motion. A frame with no elapsed time keeps the last
+            // velocity, and its motion counts in the next frame.
+            if (time > 0)
+            {
+                myVelocity = (myCenter - myPreviousCenter) / time;
+                myPreviousCenter = myCenter;
+            }
             timeUntilHitable -= time;
             // A peg is hitable again only once PEG_REHIT_TIME seconds of updates have passed since
             // the last hit.

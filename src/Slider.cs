@@ -40,8 +40,6 @@ namespace SilverlightIceBreakers
         public void SetValue(float value)
         {
             currentValue = value;
-            // AdjustToValue treats the value as a 0..1 fraction of the track, not a value between
-            // minimum and maximum, so the two agree only when the range is 0 to 1.
             AdjustToValue(currentValue);
         }
 
@@ -67,6 +65,7 @@ namespace SilverlightIceBreakers
         {
             sliderTrack.X = x;
             sliderTrack.Y = y;
+            slider.Y = y + sliderTrack.Height/2 - myTexture.Height/2;
             AdjustToValue(currentValue);
         }
 
@@ -103,7 +102,7 @@ namespace SilverlightIceBreakers
         /// <param name="value"></param>
         private void AdjustToValue(float value)
         {
-            float sliderCenter = sliderTrack.Width * value + sliderTrack.X;
+            float sliderCenter = sliderTrack.Width * (value - minimum) / (maximum - minimum) + sliderTrack.X;
             slider.X = (int)(sliderCenter - slider.Width * 0.5f);
         }
 

@@ -170,6 +170,17 @@ namespace PegGame.Tests
                 UpdateManager.Instance().UpdateInput(Frame(0.5f), new KeyboardState(), Pointer(600, false));
                 UpdateManager.Instance().SetMouseType(UpdateManager.MouseType.A);
                 Assert.Equal(0, Angle() - before, 3);
+
+                // A frame with no elapsed time leaves the pegs' velocity finite; the turn before it
+                // counts in the next frame.
+                game.Step(0.02f);
+                Vector2 from = peg.GetCenter();
+                UpdateManager.Instance().UpdateInput(Frame(0.5f), new KeyboardState(Keys.Right), Pointer(400, false));
+                Vector2 moved = peg.GetCenter() - from;
+                game.Step(0);
+                Assert.True(float.IsFinite(peg.GetVelocity().X) && float.IsFinite(peg.GetVelocity().Y));
+                game.Step(0.5f);
+                Assert.Equal(moved.Length() / 0.5f, peg.GetVelocity().Length(), 1);
             });
         }
 
@@ -257,6 +268,15 @@ namespace PegGame.Tests
 
                 game.Click(PANEL_X + 259 + 70, PANEL_Y + 262 + 14);
                 Assert.Equal("UpdatePlay", game.Mode());
+
+                // A slider of another range sets its handle by its value, and takes the handle
+                // along when it is moved to another height.
+                var slider = new Slider(0, 10, new Rectangle(100, 100, 200, 14));
+                slider.SetValue(5);
+                Assert.True(slider.Intersects(new SilverMouse.MouseState(200, 107, SilverMouse.ButtonState.Released)));
+                slider.MoveTo(300, 400);
+                Assert.True(slider.Intersects(new SilverMouse.MouseState(400, 407, SilverMouse.ButtonState.Released)));
+                Assert.Equal(5, slider.GetValue());
             });
         }
 
