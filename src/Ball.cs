@@ -75,9 +75,8 @@ namespace SilverlightIceBreakers
 
         public void Update(GameTime gameTime)
         {
-            // Milliseconds component of the frame time, so a frame of a second or more loses its
-            // whole seconds.
-            elapsedTime = gameTime.ElapsedGameTime.Milliseconds;
+            // The frame time in whole milliseconds.
+            elapsedTime = (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (isReleased)
             {

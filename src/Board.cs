@@ -296,7 +296,7 @@ namespace SilverlightIceBreakers
             }
 
             //Remove one hit peg at a time, faster while the mouse button is held
-            elapsedTime += gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            elapsedTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             if ((elapsedTime > timeBetweenAnimations ))
             {
@@ -363,7 +363,7 @@ namespace SilverlightIceBreakers
 
             // Assigned, not accumulated: elapsedTime here is only this frame's step, while
             // totalTime carries the running sum.
-            elapsedTime = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
             totalTime += elapsedTime;
 
             //seconds per unit

@@ -87,7 +87,7 @@ namespace SilverlightIceBreakers
 
         public void Update(GameTime gameTime)
         {
-            float seconds = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
             myLife -= seconds;
 
             // Default square drawing bounds centered on myPosition; BallEnd replaces them below.

@@ -43,8 +43,7 @@ namespace SilverlightIceBreakers
 
         public void Update(GameTime gameTime)
         {
-            // Uses only the Milliseconds component (0-999), converted to seconds.
-            var time = (float) gameTime.ElapsedGameTime.Milliseconds*0.001f;
+            var time = (float) gameTime.ElapsedGameTime.TotalSeconds;
             totalTime += time;
 
             // Velocity is updated before position, so gravity takes effect in the same frame.

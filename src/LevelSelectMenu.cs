@@ -327,7 +327,7 @@ namespace SilverlightIceBreakers
 
         public void UpdateWipeLeft(GameTime gameTime)
         {
-            float elapsed = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             totalWipeTime += elapsed;
 
             // Speed is chosen so the levels travel exactly one GAME_WIDTH in wipeDuration, e.g.
@@ -361,7 +361,7 @@ namespace SilverlightIceBreakers
 
         public void UpdateWipeRight(GameTime gameTime)
         {
-            float elapsed = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             totalWipeTime += elapsed;
 
             float speed = Physics.GAME_WIDTH / wipeDuration;
@@ -422,7 +422,7 @@ namespace SilverlightIceBreakers
 
         public void UpdateNewLevelAnimation(GameTime gameTime)
         {
-            float elapsed = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Holding the button plays the animation three times faster.
             if (Mouse.GetState().LeftButton == ButtonState.Pressed)
                 elapsed *= 3;

@@ -157,6 +157,7 @@ namespace SilverlightIceBreakers
                     {
                         backToTitle.Click();
                     }
+                    currentClick = null;
 
                 }
             }
@@ -204,9 +205,7 @@ namespace SilverlightIceBreakers
             // Length of the intro scroll in seconds; the text reaches TITLE_TEXT_POSITION.Y
             // exactly when the title screen takes over.
             float max = 6.1f;
-            // Milliseconds is only the sub-second component of the frame time, so a frame of a
-            // second or more is undercounted.
-            float seconds = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
             totalTimeElapsed += seconds;
             if (totalTimeElapsed > max)
                 ChangeToTitleScreen();
@@ -231,7 +230,7 @@ namespace SilverlightIceBreakers
         {
             // totalTimeElapsed is reset in ChangeToTitleScreen, so here it accumulates time toward
             // the next sparkle roll.
-            totalTimeElapsed += gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            totalTimeElapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
             float delay = 0.3f;
             float spawnChance = 0.7f;
 

@@ -13,11 +13,11 @@ namespace SilverlightIceBreakers
         public static  int GAME_WIDTH = 800;
         public static  int GAME_HEIGHT = 600;
 
-        public static Vector2 DEFAULT_BOARD_CENTER = new Vector2((GAME_WIDTH/2), (FRAME_TOP+GAME_HEIGHT-FRAME_BOTTOM)/2);
-
         public static  int FRAME_WIDTH = 18;
         public static  int FRAME_TOP = 32;
         public static  int FRAME_BOTTOM = 22;
+
+        public static Vector2 DEFAULT_BOARD_CENTER = new Vector2((GAME_WIDTH/2), (FRAME_TOP+GAME_HEIGHT-FRAME_BOTTOM)/2);
 
         public static Vector2 EXTRA_BALL_LOC = new Vector2(364, 17);
         public static Vector2 TWO_DIGIT_COUNT_LOC = new Vector2(411, 15);

@@ -36,7 +36,7 @@ namespace SilverlightIceBreakers
 
         public void Update(GameTime gameTime)
         {
-            float time = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float time = (float)gameTime.ElapsedGameTime.TotalSeconds;
             myLocation += myVelocity * time;
             myLife -= time;
 

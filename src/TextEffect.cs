@@ -37,7 +37,7 @@ namespace SilverlightIceBreakers
 
         public void Update(GameTime gameTime)
         {
-            float seconds = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
             myLocation += myVelocity * seconds;
 
             // The -10 margin lets the text move slightly past the top edge before it is removed.
@@ -52,7 +52,7 @@ namespace SilverlightIceBreakers
             // myLocation.
             Vector2 corner = new Vector2(myLocation.X - textSize.X / 2, myLocation.Y - textSize.Y / 2);
 
-            spriteBatch.DrawString(myFont, myText, corner, Color.White);
+            spriteBatch.DrawString(myFont, myText, corner, myColor);
         }
 
     }

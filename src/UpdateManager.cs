@@ -174,7 +174,7 @@ namespace SilverlightIceBreakers
         /// </summary>
         public void UpdateInput(GameTime gameTime, KeyboardState keys, MouseState mouse)
         {
-            float seconds = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             if (keys.IsKeyDown(Keys.Left))
                 myCurrentBoard.Rotate(-Physics.KEYBOARD_TURN_SPEED * seconds);

@@ -126,7 +126,7 @@ namespace SilverlightIceBreakers
         {
             float delay = 1;
 
-            elapsedTime = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
             totalTime += elapsedTime;
             MouseState state = Mouse.GetState();
 
@@ -161,11 +161,9 @@ namespace SilverlightIceBreakers
                 {
                     currentClick = null;
 
-                    textIndex++;
-
-                    // Buttons can be picked from the press that raises textIndex to 5, although
-                    // they are drawn only once it exceeds 5.
-                    if (textIndex >= 5)
+                    // Buttons can be picked only once they are drawn, before this press reveals
+                    // one more line.
+                    if (textIndex > 5)
                     {
                         foreach (MenuButton button in myButtons)
                         {
@@ -173,6 +171,8 @@ namespace SilverlightIceBreakers
                                 currentClick = button;
                         }
                     }
+
+                    textIndex++;
 
                 }
                 else if (state.LeftButton == ButtonState.Released && prevMouse.LeftButton == ButtonState.Pressed)
