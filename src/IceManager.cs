@@ -18,18 +18,18 @@ namespace SilverlightIceBreakers
 
         /// <summary>
         /// Each shard moves outward from center at a fixed speed of 500 and also gets a random
-        /// value from 0 to 700 plus a random 0 to 1 value to pass to Ice.
+        /// spin from 0 to 700 degrees a second plus a random 0 to 1 twinkle offset to pass to Ice.
         /// </summary>
         private void AddIce(Texture2D tex, Vector2 location,Vector2 center)
         {
-            float GRAVITY = 500; // Handwaved numbers
-            float ICE_MAX_VELOCITY = 700;
+            float ICE_SPEED = 500; // Handwaved numbers
+            float ICE_MAX_ROTATE_SPEED = 700;
 
-            float xVel = (float)(random.NextDouble() * ICE_MAX_VELOCITY);
+            float rotateSpeed = (float)(random.NextDouble() * ICE_MAX_ROTATE_SPEED);
             // A shard placed exactly on center gives a zero vector, and normalizing it yields NaN
             // components.
-            Vector2 ice_velocity = Vector2.Normalize(location - center) * GRAVITY;
-            iceShards.Add(new Ice(location, tex, ice_velocity, xVel, (float)random.NextDouble()));
+            Vector2 ice_velocity = Vector2.Normalize(location - center) * ICE_SPEED;
+            iceShards.Add(new Ice(location, tex, ice_velocity, rotateSpeed, (float)random.NextDouble()));
         }
 
         /// <summary>

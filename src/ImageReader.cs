@@ -12,7 +12,7 @@ namespace SilverlightIceBreakers
         /// </summary>
         public static Board ConvertToBoard(Texture2D map, Texture2D bg)
         {
-            var novaBoard = new List<Peg>();
+            var pegs = new List<Peg>();
             // Pixels are copied first into a row-major array; index = h * Width + w.
             Color[] data = new Color[map.Width * map.Height];
 
@@ -37,13 +37,13 @@ namespace SilverlightIceBreakers
                         // One map pixel maps to one board unit, with no scaling or offset.
                         Vector2 pos = new Vector2((float) w, (float) h);
                         var peg = new CirclePeg(pos);
-                        novaBoard.Add(peg);
+                        pegs.Add(peg);
                     }
                 }
             }
 
             // A map with no matching pixels gives a board with no pegs.
-            return new Board(novaBoard,bg);
+            return new Board(pegs,bg);
 
 
         }
