@@ -150,14 +150,12 @@ namespace SilverlightIceBreakers
                 myPosition.X += myVelocity.X * seconds;
                 myPosition.Y += myVelocity.Y * seconds;
 
-                float numChecks = 2;
+                float flickersPerSecond = 2;
                 float elapsed = startLife - myLife;
-
-                float import = myRandom;
 
                 // Alpha follows (1 - sin)/2, flickering twice per second; myRandom offsets the
                 // phase so shards do not flicker in sync.
-                float multiplier = (float)(1 - Math.Sin((elapsed + import) * numChecks * MathHelper.TwoPi)) * 0.5f;
+                float multiplier = (float)(1 - Math.Sin((elapsed + myRandom) * flickersPerSecond * MathHelper.TwoPi)) * 0.5f;
                 myColor.A = (byte)(multiplier * 255);
             }
         }
