@@ -207,8 +207,8 @@ namespace SilverlightIceBreakers
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            Texture2D temp = ContentLoader.menu_level_select_bg;
-            spriteBatch.Draw(temp, new Rectangle(0, 0, temp.Width, temp.Height), Color.White);
+            Texture2D background = ContentLoader.menu_level_select_bg;
+            spriteBatch.Draw(background, new Rectangle(0, 0, background.Width, background.Height), Color.White);
 
             foreach (MenuButton b in myButtons)
                 b.Draw(spriteBatch);
@@ -391,10 +391,9 @@ namespace SilverlightIceBreakers
             currentPage = page;
             foreach (Level l in myLevels)
             {
-                Rectangle rectLoc = l.GetLocation();
-                Rectangle tempLoc = rectLoc;
-                tempLoc.X += difference * Physics.GAME_WIDTH;
-                l.SetLocation(tempLoc);
+                Rectangle location = l.GetLocation();
+                location.X += difference * Physics.GAME_WIDTH;
+                l.SetLocation(location);
             }
         }
 
