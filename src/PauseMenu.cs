@@ -15,7 +15,7 @@ namespace SilverlightIceBreakers
         Rectangle menuBox;
 
         Input.MouseState prevMouse;
-        MenuButton lastHighlighted;
+        MenuButton currentClick;
 
         public PauseMenu()
         {
@@ -148,12 +148,12 @@ namespace SilverlightIceBreakers
                 {
                     // Cleared on every new press, so a press on empty space cancels an earlier
                     // one.
-                    lastHighlighted = null;
+                    currentClick = null;
 
                     foreach (MenuButton button in myButtons)
                     {
                         if (mouseRect.Intersects(button.GetLocation()))
-                            lastHighlighted = button;
+                            currentClick = button;
                     }
                 }
                 //if I release the left mouse button,
@@ -166,11 +166,11 @@ namespace SilverlightIceBreakers
                     {
                         if (mouseRect.Intersects(button.GetLocation()))
                         {
-                            if (lastHighlighted == button)
+                            if (currentClick == button)
                             {
                                 button.Click();
                                 // Reset after firing so one press produces at most one click.
-                                lastHighlighted = null;
+                                currentClick = null;
 
                             }
                         }
