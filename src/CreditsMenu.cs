@@ -76,11 +76,11 @@ namespace SilverlightIceBreakers
         {
             const int GAP = 3;
             // Line height comes from measuring "W", plus a 3 px gap.
-            var height = myFont.MeasureString("W");
+            var letterSize = myFont.MeasureString("W");
 
             // Each line starts below the screen, stacked by index, so lines enter in order: with a
             // height of 20, line 0 starts at y 600 and line 5 at y 715.
-            Vector2 startVector = new Vector2((Physics.GAME_WIDTH*0.5f),Physics.GAME_HEIGHT + (credits.Count * (height.Y + GAP)));
+            Vector2 startVector = new Vector2((Physics.GAME_WIDTH*0.5f),Physics.GAME_HEIGHT + (credits.Count * (letterSize.Y + GAP)));
             // Every line rises 50 units per second.
             credits.Add(new TextEffect(startVector, Vector2.UnitY*(-50.0f), text, myFont));
 
