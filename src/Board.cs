@@ -221,7 +221,7 @@ namespace SilverlightIceBreakers
         /// </summary>
         public void UpdatePercentComplete()
         {
-            myScore.SetPercent((int)((((float)(TotalPegs - myPegs.Count) / (float)TotalPegs) * 100)));
+            myScore.SetPercent((int)((((float)(TotalPegs - myPegs.Count) / TotalPegs) * 100)));
             TextManager.Instance().SetPercentage(myScore.GetPercent());
         }
 

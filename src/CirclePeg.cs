@@ -22,17 +22,17 @@ namespace SilverlightIceBreakers
         #region Constructors
         public CirclePeg()
         {
-            myDiameter = (float)Physics.PEG_DIAMETER;
+            myDiameter = Physics.PEG_DIAMETER;
         }
 
         public CirclePeg(Vector2 location) : base(location)
         {
-            myDiameter = (float)Physics.PEG_DIAMETER;
+            myDiameter = Physics.PEG_DIAMETER;
         }
 
         public CirclePeg(float angle, float radius) : base(angle, radius)
         {
-            myDiameter = (float)Physics.PEG_DIAMETER;
+            myDiameter = Physics.PEG_DIAMETER;
         }
         #endregion
 
@@ -57,7 +57,7 @@ namespace SilverlightIceBreakers
             {
                 Hit();
                 //Calculate exact point of contact
-                Vector2 before = ball.GetCenter() - ball.GetVelocity() * (float)ball.GetElapsedTime()*0.001f;
+                Vector2 before = ball.GetCenter() - ball.GetVelocity() * ball.GetElapsedTime()*0.001f;
                 Vector2 after = ball.GetCenter();
                 Vector2 mid = ball.GetCenter(); //actual ball
 

@@ -35,7 +35,7 @@ namespace SilverlightIceBreakers
                         color == Color.Red)
                     {
                         // One map pixel maps to one board unit, with no scaling or offset.
-                        Vector2 pos = new Vector2((float) w, (float) h);
+                        Vector2 pos = new Vector2(w, h);
                         var peg = new CirclePeg(pos);
                         pegs.Add(peg);
                     }

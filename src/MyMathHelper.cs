@@ -64,8 +64,8 @@ namespace SilverlightIceBreakers
             float d = b * b - 4 * a * c;
             if(d >= 0)
             {
-                float t1 = (-b + (float)System.Math.Sqrt((double)d)) / (2 * a);
-                float t2 = (-b - (float)System.Math.Sqrt((double)d)) / (2 * a);
+                float t1 = (-b + (float)System.Math.Sqrt(d)) / (2 * a);
+                float t2 = (-b - (float)System.Math.Sqrt(d)) / (2 * a);
                 float distanceAB = Vector2.Distance(A, B);
                 // A hit needs a root strictly between A and B, not at either end.
                 return (t1 > 0 && t1 < distanceAB || t2 > 0 && t2 < distanceAB);

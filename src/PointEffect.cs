@@ -23,7 +23,7 @@ namespace SilverlightIceBreakers
             myVelocity = velocity;
             myPoints = points;
             myText = points.ToString();
-            myColor = new Color((byte)255, (byte)80, (byte)80);
+            myColor = new Color(255, 80, 80);
             myLife = life;
             toBeTerminated = false;
         }
