@@ -9,18 +9,15 @@ namespace SilverlightIceBreakers
     {
         public static float NormalizedDot(Vector2 a, Vector2 b)
         {
-            Vector2 c = new Vector2(a.X, a.Y);
-            Vector2 d = new Vector2(b.X, b.Y);
-
             // A zero vector has no direction, so it gives 0, meaning no push.
-            if(c.Equals(Vector2.Zero) || d.Equals(Vector2.Zero))
+            if(a.Equals(Vector2.Zero) || b.Equals(Vector2.Zero))
             {
                 return 0.0f;
             }
 
-            c.Normalize();
-            d.Normalize();
-            return Vector2.Dot(c, d);
+            a.Normalize();
+            b.Normalize();
+            return Vector2.Dot(a, b);
         }
 
         public static Vector2 SafeNormalize(Vector2 toNormal)
