@@ -73,7 +73,6 @@ namespace SilverlightIceBreakers
             {
                 button.Move(x, y);
             }
-            return;
         }
 
         public void Update(GameTime gameTime)

@@ -61,7 +61,7 @@ namespace SilverlightIceBreakers
         /// with 3 completes and 1 full clear, fail with 5 and 0.
         /// </summary>
         public bool CheckLock(int completes, int fullclears) {
-            return (completes >= completeRequirement && fullclears >= fullclearRequirement) ? true : false;
+            return completes >= completeRequirement && fullclears >= fullclearRequirement;
         }
 
         public void Unlock() {
