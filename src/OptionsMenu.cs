@@ -32,7 +32,7 @@ namespace SilverlightIceBreakers
 
 		public OptionsMenu()
 		{
-			this.prevMouse = SilverArcade.SilverSprite.Input.Mouse.GetState();
+			this.prevMouse = Mouse.GetState();
 			
 			int bg_height = ContentLoader.options_bg.Height;
 			
@@ -86,7 +86,7 @@ namespace SilverlightIceBreakers
 			this.ClearData = new CheckBox(new Rectangle(258+menuBox.X,185+menuBox.Y,boxTex.Width,boxTex.Height), 
 			                          false, new CheckBox.CheckFunction(this.ClearDataFunction));
 			
-			this.myButtons = new System.Collections.Generic.List<MenuButton>();
+			this.myButtons = new List<MenuButton>();
 			
 			//================= Buttons at bottom ====================
 			
@@ -192,8 +192,8 @@ namespace SilverlightIceBreakers
 			
 			if (this.prevMouse != null)
 			{
-				if (mouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Pressed
-				    && this.prevMouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Released)
+				if (mouse.LeftButton == ButtonState.Pressed
+				    && this.prevMouse.LeftButton == ButtonState.Released)
 				{
 					this.currentClick = null;
 					
@@ -216,8 +216,8 @@ namespace SilverlightIceBreakers
 							this.currentClick = button;
 					}
 				}
-				else if (mouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Released
-				         && this.prevMouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Pressed)
+				else if (mouse.LeftButton == ButtonState.Released
+				         && this.prevMouse.LeftButton == ButtonState.Pressed)
 				{
 					// A click fires only if the press started on the same control and the release
 					// also lands on it; dragging off cancels.
@@ -238,8 +238,8 @@ namespace SilverlightIceBreakers
 					// pressed this time.
 					this.currentClick = null;
 				}
-				else if (mouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Pressed
-				    && this.prevMouse.LeftButton == SilverArcade.SilverSprite.Input.ButtonState.Pressed)
+				else if (mouse.LeftButton == ButtonState.Pressed
+				    && this.prevMouse.LeftButton == ButtonState.Pressed)
 				{
 					// While held, a slider moves by the horizontal mouse delta since last frame,
 					// e.g. moving from x=300 to x=305 slides by 5.
