@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using SilverArcade.SilverSprite.Graphics;
 using SilverlightIceBreakers;
 using Xunit;
-using SilverMouse = SilverArcade.SilverSprite.Input;
+using Input = SilverArcade.SilverSprite.Input;
 
 namespace PegGame.Tests
 {
@@ -26,9 +26,9 @@ namespace PegGame.Tests
             game = fixture;
         }
 
-        private static SilverMouse.MouseState Pointer(int x, bool pressed)
+        private static Input.MouseState Pointer(int x, bool pressed)
         {
-            return new SilverMouse.MouseState(x, 300, pressed ? SilverMouse.ButtonState.Pressed : SilverMouse.ButtonState.Released);
+            return new Input.MouseState(x, 300, pressed ? Input.ButtonState.Pressed : Input.ButtonState.Released);
         }
 
         private static GameTime Frame(float seconds)
@@ -273,9 +273,9 @@ namespace PegGame.Tests
                 // along when it is moved to another height.
                 var slider = new Slider(0, 10, new Rectangle(100, 100, 200, 14));
                 slider.SetValue(5);
-                Assert.True(slider.Intersects(new SilverMouse.MouseState(200, 107, SilverMouse.ButtonState.Released)));
+                Assert.True(slider.Intersects(new Input.MouseState(200, 107, Input.ButtonState.Released)));
                 slider.MoveTo(300, 400);
-                Assert.True(slider.Intersects(new SilverMouse.MouseState(400, 407, SilverMouse.ButtonState.Released)));
+                Assert.True(slider.Intersects(new Input.MouseState(400, 407, Input.ButtonState.Released)));
                 Assert.Equal(5, slider.GetValue());
             });
         }
