@@ -97,7 +97,7 @@ namespace PegGame.Tests
 
                 game.Click(750, 540);
                 game.Step(0.1f, 10);
-                Assert.Equal(20 - 800, first.GetLocation().X);
+                Assert.Equal(20 - Physics.GAME_WIDTH, first.GetLocation().X);
                 game.Click(40, 540);
                 game.Step(0.1f, 10);
                 Assert.Equal(20, first.GetLocation().X);
