@@ -18,8 +18,8 @@ namespace PegGame.Tests
         private readonly GameFixture game;
 
         // The pause, controls, options, win and fail panels are all 420x300, centred on the board.
-        private const int PANEL_X = 190;
-        private const int PANEL_Y = 155;
+        internal const int PANEL_X = 190;
+        internal const int PANEL_Y = 155;
 
         public FlowTests(GameFixture fixture)
         {

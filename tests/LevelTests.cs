@@ -63,7 +63,7 @@ namespace PegGame.Tests
             {
                 game.Reset();
                 var pegCounts = new HashSet<int>();
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < ContentLoader.NUMBER_OF_BOARDS; i++)
                 {
                     Board board = game.Play(i);
                     Assert.Same(ContentLoader.board_backgrounds[i], board.GetBackground());
@@ -156,10 +156,10 @@ namespace PegGame.Tests
 
                 game.Play(0);
                 game.Click(30, 585);
-                game.Click(190 + 152 + 58, 155 + 213 + 15);
-                game.Click(190 + 268, 155 + 195);
-                Assert.True(game.Shows(ContentLoader.options_check, 190 + 268, 155 + 195));
-                game.Click(190 + 22 + 70, 155 + 262 + 14);
+                game.Click(FlowTests.PANEL_X + 152 + 58, FlowTests.PANEL_Y + 213 + 15);
+                game.Click(FlowTests.PANEL_X + 268, FlowTests.PANEL_Y + 195);
+                Assert.True(game.Shows(ContentLoader.options_check, FlowTests.PANEL_X + 268, FlowTests.PANEL_Y + 195));
+                game.Click(FlowTests.PANEL_X + 22 + 70, FlowTests.PANEL_Y + 262 + 14);
 
                 void AssertCleared()
                 {
