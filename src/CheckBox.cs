@@ -16,9 +16,9 @@ namespace SilverlightIceBreakers
 		
 		public delegate void CheckFunction();
 		
-		public CheckBox.CheckFunction Check;
+		public CheckFunction Check;
 
-		public CheckBox(Rectangle box, bool value, CheckBox.CheckFunction checkFunc)
+		public CheckBox(Rectangle box, bool value, CheckFunction checkFunc)
 		{
 			this.myBox = box;
 			this.isChecked = value;

@@ -18,7 +18,7 @@ namespace SilverlightIceBreakers
 
         public Vector2 myPosition;
         public Texture2D myTexture;
-        public Fire.Type myType;
+        public Type myType;
 
         Vector2 myVelocity;
         float myLife;
@@ -31,7 +31,7 @@ namespace SilverlightIceBreakers
 
         float myRandom;
 
-        public Fire(Vector2 position, Texture2D texture, Fire.Type type, Color color)
+        public Fire(Vector2 position, Texture2D texture, Type type, Color color)
         {
             myPosition = position;
             myTexture = texture;
@@ -39,13 +39,13 @@ namespace SilverlightIceBreakers
             toBeDeleted = false;
             myColor = color;
             mySize = Physics.PARTICLE_SIZE;
-            if (myType == Fire.Type.Twinkle)
+            if (myType == Type.Twinkle)
             {
                 // Twinkle uses a fixed scale and ignores PARTICLE_SIZE; IceShatter is 60% of the
                 // default size.
                 mySize = 1.4f;
             }
-            if (myType == Fire.Type.IceShatter)
+            if (myType == Type.IceShatter)
             {
                 mySize *= 0.6f;
             }
@@ -55,7 +55,7 @@ namespace SilverlightIceBreakers
         /// life is in seconds; startLife keeps the initial value for the fade-in and fade-out
         /// ratios.
         /// </summary>
-        public Fire(Vector2 position, Texture2D texture, Fire.Type type, Color color, Vector2 velocity, float life)
+        public Fire(Vector2 position, Texture2D texture, Type type, Color color, Vector2 velocity, float life)
             : this(position,texture,type,color)
         {
             myVelocity = velocity;
@@ -64,7 +64,7 @@ namespace SilverlightIceBreakers
             startLife = life;
         }
 
-        public Fire(Vector2 position, Texture2D texture, Fire.Type type, Color color, Vector2 velocity, float life, float random)
+        public Fire(Vector2 position, Texture2D texture, Type type, Color color, Vector2 velocity, float life, float random)
             : this(position,texture,type,color,velocity,life)
         {
             myRandom = random;

@@ -45,7 +45,7 @@ namespace SilverlightIceBreakers
         /// Callers invoke this delegate each frame, so changing it switches the screen's mode
         /// without any branching in the caller.
         /// </summary>
-        public LevelSelectMenu.UpdateFunction Update;
+        public UpdateFunction Update;
 
         public LevelSelectMenu()
         {

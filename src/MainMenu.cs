@@ -34,8 +34,8 @@ namespace SilverlightIceBreakers
         /// The owner calls these each frame; reassigning them switches screens without any separate
         /// mode flag.
         /// </summary>
-        public MainMenu.UpdateFunction Update;
-        public MainMenu.DrawFunction Draw;
+        public UpdateFunction Update;
+        public DrawFunction Draw;
         MouseState prevMouse;
 
         bool hasClicked;
