@@ -84,12 +84,9 @@ namespace SilverlightIceBreakers
         public void AddLevel(Level level) 
         {
               
-            int levelWidth = level.GetThumbnail().Width;
-            int levelHeight = level.GetThumbnail().Height;
             //update levels, 3 per page
-
-            levelWidth = 213;
-            levelHeight = 213;
+            int levelWidth = 213;
+            int levelHeight = 213;
 
             // From the tenth level on the slot index is bumped by one, so level 9 takes the middle
             // slot (10 % 3 == 1) instead of top-left, while the page still comes from the real
