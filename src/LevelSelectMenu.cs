@@ -293,12 +293,9 @@ namespace SilverlightIceBreakers
                 
             }
 
-            
-            {
-                iceManager.Draw(spriteBatch);
-                // Full-screen overlay tinted by fadeColor; alpha 0 leaves the screen unchanged.
-                spriteBatch.Draw(ContentLoader.tex_pixel, new Rectangle(0, 0, Physics.GAME_WIDTH, Physics.GAME_HEIGHT), fadeColor);
-            }
+            iceManager.Draw(spriteBatch);
+            // Full-screen overlay tinted by fadeColor; alpha 0 leaves the screen unchanged.
+            spriteBatch.Draw(ContentLoader.tex_pixel, new Rectangle(0, 0, Physics.GAME_WIDTH, Physics.GAME_HEIGHT), fadeColor);
         }
 
 
